@@ -9,6 +9,7 @@ using Microsoft.Win32;
 using System.IO;
 using System.Security.Cryptography;
 using Autodesk.Buzzsaw;
+using ISite = Autodesk.Buzzsaw.BzLocation.Component.ISite;
 
 namespace Autodesk.Buzzsaw.BzLocation {
 	/// <summary>

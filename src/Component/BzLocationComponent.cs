@@ -169,7 +169,7 @@ namespace Autodesk.Buzzsaw.BzLocation.Component
             get { return _site.SiteName; }
         }
 
-        Autodesk.Buzzsaw.BzLocation.ISite ILocationData.Site
+        Autodesk.Buzzsaw.BzLocation.Component.ISite ILocationData.Site
         {
             get { return _site; }
         }
