@@ -35,7 +35,8 @@ namespace Autodesk.Buzzsaw.BzLocation.Tests
         }
 
         /// <summary>
-        /// Waits for the tree node's children and selects the one of that name.
+        /// Selects each node down the path as a user does, which loads its children, and waits
+        /// for the next one.
         /// </summary>
         private static void _Select(Form form, string path)
         {
@@ -44,6 +45,7 @@ namespace Autodesk.Buzzsaw.BzLocation.Tests
             foreach (string name in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 TreeNode parent = node;
+                tree.SelectedNode = parent;
                 TestEnv.WaitFor(() => parent.Nodes.Count > 0);
                 node = parent.Nodes.Cast<TreeNode>().Single(n => n.Text == name);
             }
@@ -80,6 +82,7 @@ namespace Autodesk.Buzzsaw.BzLocation.Tests
                         TextBox editor = TestEnv.Get<TextBox>(form, "_listBoxEditter");
 
                         // A taken name is refused; Escape keeps the old name; Enter renames.
+                        list.ClearSelected();
                         list.SelectedIndex = 1;
                         TestEnv.Click(form, "buttonRename");
                         editor.Text = "zed";

@@ -76,6 +76,7 @@ namespace Autodesk.Buzzsaw.BzLocation.Tests
         private readonly Queue<Action<Form>> _steps = new Queue<Action<Form>>();
         private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer();
         private readonly Stopwatch _sinceStep = Stopwatch.StartNew();
+        private readonly HashSet<Form> _running = new HashSet<Form>();
         private Form _lastForm;
         private Exception _error;
 
@@ -125,19 +126,27 @@ namespace Autodesk.Buzzsaw.BzLocation.Tests
                 _Fail(new TimeoutException("No step for " + form.GetType().Name));
                 return;
             }
-            if (_steps.Count == 0 || form == _lastForm || !form.Visible)
+            if (_steps.Count == 0 || form == _lastForm || _running.Contains(form) || !form.Visible)
                 return;
-            // A step may open a nested dialog, whose own step runs from this timer meanwhile.
+            // A step may open a nested dialog, whose own step runs from this timer meanwhile, and
+            // the form under it gets no other step until its own returns. Mono holds a timer's
+            // ticks while its handler runs, so the step runs after this one returns.
             _lastForm = form;
             _sinceStep.Restart();
-            try
+            Action<Form> step = _steps.Dequeue();
+            form.BeginInvoke((MethodInvoker)delegate
             {
-                _steps.Dequeue()(form);
-            }
-            catch (Exception ex)
-            {
-                _Fail(ex);
-            }
+                _running.Add(form);
+                try
+                {
+                    step(form);
+                }
+                catch (Exception ex)
+                {
+                    _Fail(ex);
+                }
+                _running.Remove(form);
+            });
         }
 
         private void _Fail(Exception ex)
