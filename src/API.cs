@@ -94,8 +94,15 @@ namespace Autodesk.Buzzsaw.BzLocation {
 			if ( session == null ) {
 				throw new BzLocException( "LoginErrorCaption", "LoginErrorText", null );
 			}
-			// Remember that we are logged in during this session
+			// Remember that we are logged in during this session; the same login made again moves
+			// to the front instead of being listed twice
 			if ( newLogin != null ) {
+				for ( int i = _allLogins.Count - 1; i >= 0; i-- ) {
+					Autodesk.Buzzsaw.BzLocation.Component.ILogin login = ( Autodesk.Buzzsaw.BzLocation.Component.ILogin ) _allLogins[ i ];
+					if ( String.Compare( login.ActualUrl, newLogin.ActualUrl, true ) == 0 && login.UserName == newLogin.UserName && login.Password == newLogin.Password ) {
+						_allLogins.RemoveAt( i );
+					}
+				}
 				_allLogins.Insert( 0, newLogin );
 			}
 			return session;
@@ -813,6 +820,9 @@ namespace Autodesk.Buzzsaw.BzLocation {
 				newLogin = new BzLogin( site.ActualUrl, webDAVSite, user, password );
 			} catch ( Exception ) {
 				session = null;
+			}
+			if ( session == null ) {
+				return null;
 			}
 
 			// Add to MRU Site list

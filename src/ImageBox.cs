@@ -37,6 +37,7 @@ namespace Autodesk.Buzzsaw.BzLocation
             e.DrawFocusRectangle();
 
             Rectangle bounds = e.Bounds;
+            SolidBrush foreBrush = new SolidBrush(e.ForeColor);
 
             // Draw the image in the item's bounds with the forecolor 
             try
@@ -53,7 +54,7 @@ namespace Autodesk.Buzzsaw.BzLocation
                     ImageList.Draw(e.Graphics, bounds.Left, bounds.Top, mlbItem.ImageIndex);
                     e.Graphics.DrawString(mlbItem.Text,
                                           e.Font,
-                                          new SolidBrush(e.ForeColor),
+                                          foreBrush,
                                           bounds.Left + imageSize.Width,
                                           bounds.Top);
                     SizeF s = e.Graphics.MeasureString(mlbItem.Text, e.Font);
@@ -67,7 +68,7 @@ namespace Autodesk.Buzzsaw.BzLocation
                 {
                     e.Graphics.DrawString(mlbItem.Text,
                                           e.Font,
-                                          new SolidBrush(e.ForeColor),
+                                          foreBrush,
                                           bounds.Left,
                                           bounds.Top);
 
@@ -83,7 +84,7 @@ namespace Autodesk.Buzzsaw.BzLocation
                 {
                     e.Graphics.DrawString(Items[e.Index].ToString(),
                                           e.Font,
-                                          new SolidBrush(e.ForeColor),
+                                          foreBrush,
                                           bounds.Left,
                                           bounds.Top);
                 }
@@ -91,11 +92,12 @@ namespace Autodesk.Buzzsaw.BzLocation
                 {
                     e.Graphics.DrawString(this.Text,
                                           e.Font,
-                                          new SolidBrush(e.ForeColor),
+                                          foreBrush,
                                           bounds.Left,
                                           bounds.Top);
                 }
             }
+            foreBrush.Dispose();
             // Extents are only known for items already drawn; items not yet painted keep 0 until
             // drawn.
             int maxItemWidth = 0;

@@ -76,7 +76,7 @@ namespace Autodesk.Buzzsaw.BzLocation
         { get { return ScaleHeight(this.Size.Height); } }
 
         private int TRIAL_COLLAPSED_HEIGHT_WITH_WARNING
-        { get { return ScaleHeight(labelFreeTrial.Location.Y) + labelFreeTrial.Size.Height + ScaleHeight(32); } }
+        { get { return ScaleHeight(labelFreeTrial.Location.Y) + ScaleHeight(labelFreeTrial.Size.Height) + ScaleHeight(32); } }
 
         private int TRIAL_EXPANDED_HEIGHT_NO_WARNING
         { get { return TRIAL_EXPANDED_HEIGHT_WITH_WARNING - WARNING_HEIGHT; } }

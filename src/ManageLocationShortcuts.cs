@@ -166,10 +166,12 @@ namespace Autodesk.Buzzsaw.BzLocation
                 if (_listBoxEditter.Text.Length > 0)
                 {
                     // This location is built from the typed name only, and is used just to ask
-                    // AlreadyExists whether that name is taken.
+                    // AlreadyExists whether that name is taken by another shortcut; the shortcut's
+                    // own name, in any case, is not.
                     component.ILocation loc
                         = _locMgr.CreateLocation("", "", "", _listBoxEditter.Text, PPResourceType.PPRT_FOLDER, "", "", false);
-                    if (loc.AlreadyExists())
+                    if (loc.AlreadyExists()
+                        && string.Compare(_listBoxEditter.Text, _shortcuts[listBoxLocations.SelectedIndex].LocationData.Name, true) != 0)
                     {
                         API.DisplayError(this,
                             "RenameShortcutAlreadyExistErrorText",

@@ -449,7 +449,17 @@ namespace Autodesk.Buzzsaw.BzLocation
 					_tree.Invoke(del, objArray);
 				}
 				catch (Exception)
-				{ }
+				{
+					// A fetch that fails still completes, with no children, so the node ends Done
+					// and its thread's slot goes to the next queued node. A tree whose handle is
+					// gone takes no completion.
+					try
+					{
+						_tree.Invoke(new ProjectPointTree.GettingChildNodesCompleteDelegate(_tree.GettingChildNodesComplete), new object[] {this});
+					}
+					catch (Exception)
+					{ }
+				}
 			}
 
 			/// <summary>

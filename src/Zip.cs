@@ -93,7 +93,8 @@ namespace Autodesk.Buzzsaw.BzLocation
 					stream.next_in = inputData;
 
 					// The output window is reset on each pass, and the inner loop repeats until
-					// the library has consumed all the input bytes.
+					// the library has consumed all the input bytes or the stream has ended; any bytes
+					// after its end are ignored.
 					while(stream.avail_in > 0){
 						stream.next_out = outputBuffer;
 						stream.avail_out = (uint)outputData.Length;
@@ -106,6 +107,11 @@ namespace Autodesk.Buzzsaw.BzLocation
 
 						Marshal.Copy(outputBuffer, outputData, 0, decompressedBytes);
 						decompressedStream.Write(outputData, 0, decompressedBytes);
+
+						if(retval == Z_STREAM_END) break;
+						if(retval != Z_OK){
+							throw new Exception("Error while inflating stream: " + retval);
+						}
 					}
 				}
 
@@ -135,6 +141,9 @@ namespace Autodesk.Buzzsaw.BzLocation
 				}
 			}
 			catch(Exception e){
+				// Frees zlib's state on any failure; a stream that was never set up or has
+				// already ended is refused without harm.
+				inflateEnd(ref stream);
 				throw e;
 			}
 			finally{
@@ -210,6 +219,8 @@ namespace Autodesk.Buzzsaw.BzLocation
 				}
 			}
 			catch(Exception e){
+				// Frees zlib's state on any failure, as in Decompress.
+				deflateEnd(ref stream);
 				throw e;
 			}
 			finally{

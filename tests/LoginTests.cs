@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Autodesk.Buzzsaw.BzLocation.Component;
 using PROJECTPOINTCLIENTLib;
@@ -151,6 +152,16 @@ namespace Autodesk.Buzzsaw.BzLocation.Tests
             Zip.Decompress(compressed, output);
             Assert.True(compressed.Length < data.Length);
             Assert.Equal(data, output.ToArray());
+
+            // Bytes after the stream's end are ignored, and what isn't a stream throws; each once
+            // spun for ever, so each has a time limit.
+            byte[] trailing = compressed.ToArray().Concat(new byte[] { 1, 2, 3 }).ToArray();
+            output = new MemoryStream();
+            Assert.True(Task.Run(() => Zip.Decompress(new MemoryStream(trailing), output)).Wait(10000));
+            Assert.Equal(data, output.ToArray());
+            trailing[0] ^= 0xFF;
+            Task corrupt = Task.Run(() => Zip.Decompress(new MemoryStream(trailing), new MemoryStream()));
+            Assert.Throws<AggregateException>(() => corrupt.Wait(10000));
         }
 
         private class SheetSetMgr : ILocationMgr

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Buzzsaw.BzLocation.Component;
@@ -148,6 +149,34 @@ namespace Autodesk.Buzzsaw.BzLocation.Tests
             Assert.Equal(new object[] { "My Tower", "https://localhost/demo", "/Tower/", PPResourceType.PPRESOURCETYPE_PROJECT, "demo" },
                 new object[] { data.Name, data.DisplayUrl, data.Folder, data.PPObjectType, data.Username });
             Assert.Equal(new[] { "My Tower", "Taken" }, _Names());
+        }
+
+        [Fact]
+        public void FoldersThatFailToLoadLeaveTheRestLoading()
+        {
+            // Five folders are gone once the site is listed, so as many loads as run at once fail.
+            string site = TestEnv.MakeSite("localhost", "big", "ann", "secret");
+            Directory.CreateDirectory(Path.Combine(site, "Project", "Drawings"));
+            for (int i = 0; i < 5; i++)
+                Directory.CreateDirectory(Path.Combine(site, "Gone" + i));
+            using (DialogScript script = new DialogScript())
+            {
+                script.Add(
+                    LoginTests.LogIn("https://localhost/big", "ann", "secret", false),
+                    form =>
+                    {
+                        TreeNode root = TestEnv.Get<ProjectPointTree>(form, "treeSite").Nodes[0];
+                        TestEnv.WaitFor(() => root.Nodes.Count == 6);
+                        for (int i = 0; i < 5; i++)
+                            Directory.Delete(Path.Combine(site, "Gone" + i));
+                        for (int i = 0; i < 5; i++)
+                            _Select(form, "/Gone" + i);
+                        _Select(form, "/Project/Drawings");
+                        TestEnv.Click(form, "buttonCancel");
+                    });
+                Assert.Null(_component.LaunchAddLocationDlg(IntPtr.Zero, _mgr));
+                script.Done();
+            }
         }
 
         [Fact]
